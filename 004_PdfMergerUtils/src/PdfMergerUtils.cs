@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+
+namespace PdfMerger.Utils
+{
+    static public class PdfMergerUtils
+    {
+        static public void MergePDF(string[] fileList, string outputName)
+        {
+            Document document = new Document();
+            // The output file is created or truncated before any input is read, so a failed merge
+            // still leaves a partial file.
+            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(outputName, FileMode.Create));
+
+            document.Open();
+            PdfContentByte cb = writer.DirectContent;
+            try
+            {
+                Console.WriteLine("File count:" + fileList.Length.ToString());
+                for (int fileNumber = 0; fileNumber < fileList.Length; fileNumber++)
+                {
+                    Console.WriteLine("Progress:" + fileNumber.ToString() + "/" + fileList.Length.ToString());
+                    PdfReader newFile = new PdfReader(fileList[fileNumber]);
+                    for (int page = 1; page <= newFile.NumberOfPages; page++)
+                    {
+                        // The page size must be set before NewPage so each output page takes the
+                        // size of its source page.
+                        document.SetPageSize(newFile.GetPageSizeWithRotation(page));
+                        document.NewPage();
+
+                        PdfImportedPage importedPage = writer.GetImportedPage(newFile, page);
+
+                        int pageOrientation = newFile.GetPageRotation(page);
+                        // For rotated pages, the matrix (0,-1,1,0) with a vertical offset of the
+                        // page height turns the content a quarter turn back into the rotated page
+                        // box.
+                        if (pageOrientation == 90 || pageOrientation == 270)
+                        {
+                            // Turn text the right way up.
+                            cb.AddTemplate(importedPage, 0, -1.0F, 1.0F, 0, 0, newFile.GetPageSizeWithRotation(page).Height);
+                        }
+                        else
+                        {
+                            cb.AddTemplate(importedPage, 1.0F, 0, 0, 1.0F, 0, 0);
+                        }
+                        // Flushing after each page keeps the written data from building up in
+                        // memory across large merges.
+                        writer.Flush();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                // Errors stop the merge but are not rethrown, so the caller cannot tell a partial
+                // output from a complete one.
+                Console.WriteLine("Fatal error. Cannot merge files.\n" + ex.Message);
+            }
+            finally
+            {
+                try
+                {
+                    writer.Close();
+                }
+                catch
+                {
+                    // ignored
+                }
+            }
+        }
+
+        public static string[] SplitFiles(string oldPdfName, string folder)
+        {
+            List<string> files = new List<string>();
+            try
+            {
+                // A trailing separator is added so the file name can be appended directly.
+                if (!folder.EndsWith(new string(Path.DirectorySeparatorChar, 1)))
+                {
+                    folder += Path.DirectorySeparatorChar;
+                }
+
+                PdfReader inputPdf = new PdfReader(oldPdfName);
+                for (int page = 1; page <= inputPdf.NumberOfPages; page++)
+                {
+                    // A new reader is opened for every page; each output file is built from its
+                    // own fresh reader.
+                    inputPdf = new PdfReader(oldPdfName);
+
+                    // Lowercasing makes the ".pdf" replacement match "X.PDF" too; for example
+                    // "Report.pdf", page 3 becomes "report_3.pdf".
+                    string outputName = folder + Path.GetFileName(oldPdfName).ToLower().Replace(".pdf", "_" + page.ToString() + ".pdf");
+
+                    // The name is recorded before writing, so a page that fails midway still
+                    // appears in the returned list.
+                    files.Add(outputName);
+
+                    Document document = new Document();
+                    PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(outputName, FileMode.Create));
+                    writer.Open();
+                    document.Open();
+
+                    PdfContentByte cb = writer.DirectContent;
+                    document.SetPageSize(inputPdf.GetPageSizeWithRotation(page));
+                    document.NewPage();
+
+                    PdfImportedPage imported_page = writer.GetImportedPage(inputPdf, page);
+
+                    int pageOrientation = inputPdf.GetPageRotation(page);
+                    if (pageOrientation == 90 || pageOrientation == 270)
+                    {
+                        // Turn text the right way up.
+                        cb.AddTemplate(imported_page, 0, -1.0F, 1.0F, 0, 0, inputPdf.GetPageSizeWithRotation(page).Height);
+                    }
+                    else
+                    {
+                        cb.AddTemplate(imported_page, 1.0F, 0, 0, 1.0F, 0, 0);
+                    }
+                    document.Close();
+                    writer.Close();
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+            return files.ToArray();
+        }
+    }
+}
