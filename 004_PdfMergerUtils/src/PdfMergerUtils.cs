@@ -9,7 +9,11 @@ namespace PdfMerger.Utils
 {
     static public class PdfMergerUtils
     {
-        static public void MergePDF(string[] fileList, string outputName)
+        /// <summary>
+        /// Reports each merged file to the form and closes the form when the merge ends, failed or
+        /// not.
+        /// </summary>
+        static public void MergePDF(string[] fileList, string outputName, ThreadForm form)
         {
             Document document = new Document();
             // The output file is created or truncated before any input is read, so a failed merge
@@ -35,13 +39,21 @@ namespace PdfMerger.Utils
                         PdfImportedPage importedPage = writer.GetImportedPage(newFile, page);
 
                         int pageOrientation = newFile.GetPageRotation(page);
-                        // For rotated pages, the matrix (0,-1,1,0) with a vertical offset of the
-                        // page height turns the content a quarter turn back into the rotated page
-                        // box.
-                        if (pageOrientation == 90 || pageOrientation == 270)
+                        // The new page keeps the source's rotation, so the content is turned into
+                        // the rotated page box: a quarter turn offset by the page height for 90,
+                        // half a turn for 180, three quarters offset by the page width for 270.
+                        if (pageOrientation == 90)
                         {
                             // Turn text the right way up.
                             cb.AddTemplate(importedPage, 0, -1.0F, 1.0F, 0, 0, newFile.GetPageSizeWithRotation(page).Height);
+                        }
+                        else if (pageOrientation == 180)
+                        {
+                            cb.AddTemplate(importedPage, -1.0F, 0, 0, -1.0F, newFile.GetPageSizeWithRotation(page).Width, newFile.GetPageSizeWithRotation(page).Height);
+                        }
+                        else if (pageOrientation == 270)
+                        {
+                            cb.AddTemplate(importedPage, 0, 1.0F, -1.0F, 0, newFile.GetPageSizeWithRotation(page).Width, 0);
                         }
                         else
                         {
@@ -51,6 +63,7 @@ namespace PdfMerger.Utils
                         // memory across large merges.
                         writer.Flush();
                     }
+                    form.SetProgress(fileNumber + 1, fileList.Length);
                 }
             }
             catch (Exception ex)
@@ -63,12 +76,13 @@ namespace PdfMerger.Utils
             {
                 try
                 {
-                    writer.Close();
+                    document.Close();
                 }
                 catch
                 {
                     // ignored
                 }
+                form.CloseForm();
             }
         }
 
@@ -100,7 +114,6 @@ namespace PdfMerger.Utils
 
                     Document document = new Document();
                     PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(outputName, FileMode.Create));
-                    writer.Open();
                     document.Open();
 
                     PdfContentByte cb = writer.DirectContent;
@@ -110,10 +123,18 @@ namespace PdfMerger.Utils
                     PdfImportedPage imported_page = writer.GetImportedPage(inputPdf, page);
 
                     int pageOrientation = inputPdf.GetPageRotation(page);
-                    if (pageOrientation == 90 || pageOrientation == 270)
+                    if (pageOrientation == 90)
                     {
                         // Turn text the right way up.
                         cb.AddTemplate(imported_page, 0, -1.0F, 1.0F, 0, 0, inputPdf.GetPageSizeWithRotation(page).Height);
+                    }
+                    else if (pageOrientation == 180)
+                    {
+                        cb.AddTemplate(imported_page, -1.0F, 0, 0, -1.0F, inputPdf.GetPageSizeWithRotation(page).Width, inputPdf.GetPageSizeWithRotation(page).Height);
+                    }
+                    else if (pageOrientation == 270)
+                    {
+                        cb.AddTemplate(imported_page, 0, 1.0F, -1.0F, 0, inputPdf.GetPageSizeWithRotation(page).Width, 0);
                     }
                     else
                     {

@@ -8,6 +8,7 @@ namespace Galbevia.Dialogs.CustumForm
     {
         public CustumForm()
         {
+            InitializeComponent();
             // The handler is attached once, in the constructor, so it runs on each instance's
             // first Load.
             this.Load += new EventHandler(FormLoad);

@@ -60,7 +60,7 @@ namespace galbevia.Controls
                 // Icons are keyed by extension, so the resource image is loaded once per
                 // extension; a file with no extension uses the "none" key.
                 if(!this.icone.Images.ContainsKey(System.IO.Path.GetExtension(path))) {
-                    ResourceManager rm = new ResourceManager("Resources", this.GetType().Assembly);
+                    ResourceManager rm = new ResourceManager(this.GetType().Assembly.GetName().Name + ".Properties.Resources", this.GetType().Assembly);
                     System.Drawing.Image imagem = (System.Drawing.Image) rm.GetObject("application_pdf");
                     if(string.IsNullOrEmpty(System.IO.Path.GetExtension(path))) {
                         icone.Images.Add("none", imagem);
