@@ -74,6 +74,7 @@ namespace PdfMerger.Tests
         public void UploadFileLandsInTheRemotePath()
         {
             Directory.CreateDirectory(Path.Combine(ftp.Root, "inbox"));
+            File.WriteAllText(Path.Combine(ftp.Root, "inbox", "a.pdf"), "an older, longer upload");
             string file = Path.Combine(local, "a.pdf");
             File.WriteAllText(file, "merged");
             FtpHost host = ftp.Host("secret");
@@ -99,7 +100,9 @@ namespace PdfMerger.Tests
             File.WriteAllText(Path.Combine(local, "top.pdf"), "12345");
             Directory.CreateDirectory(Path.Combine(local, "sub"));
             File.WriteAllText(Path.Combine(local, "sub", "inner.pdf"), "123");
+            Directory.CreateDirectory(Path.Combine(ftp.Root, "inbox"));
             FtpHost host = ftp.Host("secret");
+            host.remotePath = "inbox";
             long reported = 0;
             host.DirectoryUploadedProgress += delegate (long size, long total)
             {
@@ -111,8 +114,8 @@ namespace PdfMerger.Tests
 
             Assert.Equal(8, reported);
             Assert.Equal(8, host.UploadedSize);
-            Assert.Equal("12345", File.ReadAllText(Path.Combine(ftp.Root, "top.pdf")));
-            Assert.Equal("123", File.ReadAllText(Path.Combine(ftp.Root, "sub", "inner.pdf")));
+            Assert.Equal("12345", File.ReadAllText(Path.Combine(ftp.Root, "inbox", "top.pdf")));
+            Assert.Equal("123", File.ReadAllText(Path.Combine(ftp.Root, "inbox", "sub", "inner.pdf")));
         }
     }
 }

@@ -40,5 +40,25 @@ namespace PdfMerger.Tests
             Assert.False(xini.SectionExist("empty"));
             File.Delete(file);
         }
+
+        [Fact]
+        public void ADeclaredFileListsItsSectionsAndEveryWriteLandsOrThrows()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<xini><section name=\"ftp\"><item name=\"server\" /></section></xini>");
+            XiniDocument xini = new XiniDocument(file);
+
+            Assert.Equal(new[] { "ftp" }, xini.Sections);
+            xini.WriteKey("ftp", "server", "localhost");
+            xini.WriteKey("other", "port", "21");
+
+            xini = new XiniDocument(file);
+            Assert.Equal(new[] { "ftp", "other" }, xini.Sections);
+            Assert.Equal("localhost", xini.ReadKey("ftp", "server"));
+            Assert.Equal("21", xini.ReadKey("other", "port"));
+            File.WriteAllText(file, "<settings />");
+            Assert.ThrowsAny<System.Exception>(() => new XiniDocument(file).WriteKey("ftp", "server", "localhost"));
+            File.Delete(file);
+        }
     }
 }

@@ -51,11 +51,14 @@ namespace PdfMerger.Tests
             string first = TestPdf.Make(Path.Combine(dir, "first.pdf"), new Rectangle(200, 400), new Rectangle(210, 420));
             string second = TestPdf.Make(Path.Combine(dir, "second.pdf"), new Rectangle(220, 440).Rotate(), new Rectangle(230, 460).Rotate().Rotate(), new Rectangle(240, 480).Rotate().Rotate().Rotate());
             string output = Path.Combine(dir, "merged.pdf");
+            // An earlier merge into the same file has let go of it.
+            WorkThread.DoWork(new object[] { new[] { first }, output, new ThreadForm() });
             ThreadForm form = new ThreadForm();
 
             WorkThread.DoWork(new object[] { new[] { first, second }, output, form });
 
             Assert.True(form.IsDisposed);
+            Assert.Null(form.Error);
             Assert.Equal(1, Count(output, "startxref"));
             PdfReader merged = new PdfReader(output);
             Assert.Equal(5, merged.NumberOfPages);
@@ -69,10 +72,28 @@ namespace PdfMerger.Tests
         }
 
         [Fact]
+        public void MergeFailuresAreLeftOnTheClosedForm()
+        {
+            string first = TestPdf.Make(Path.Combine(dir, "first.pdf"), new Rectangle(200, 400));
+            ThreadForm missingInput = new ThreadForm();
+            ThreadForm missingFolder = new ThreadForm();
+
+            WorkThread.DoWork(new object[] { new[] { first, Path.Combine(dir, "missing.pdf") }, Path.Combine(dir, "merged.pdf"), missingInput });
+            WorkThread.DoWork(new object[] { new[] { first }, Path.Combine(dir, "missing", "merged.pdf"), missingFolder });
+
+            Assert.NotNull(missingInput.Error);
+            Assert.True(missingInput.IsDisposed);
+            Assert.NotNull(missingFolder.Error);
+            Assert.True(missingFolder.IsDisposed);
+        }
+
+        [Fact]
         public void SplitWritesOneCleanFilePerPage()
         {
             string source = TestPdf.Make(Path.Combine(dir, "Report.PDF"), new Rectangle(200, 400), new Rectangle(300, 600).Rotate().Rotate().Rotate());
             string pages = Directory.CreateDirectory(Path.Combine(dir, "pages")).FullName;
+            // An earlier split of the same file has let go of its pages.
+            PdfMergerUtils.SplitFiles(source, pages);
 
             string[] files = PdfMergerUtils.SplitFiles(source, pages);
 
@@ -85,6 +106,7 @@ namespace PdfMerger.Tests
                 Assert.Equal(page * 100 + 100, reader.GetPageSize(1).Width);
                 Assert.Equal(new float[] { 1, 0, 0, 1, 0, 0 }, PlacedMatrix(reader, 1));
             }
+            Assert.ThrowsAny<Exception>(() => PdfMergerUtils.SplitFiles(Path.Combine(dir, "missing.pdf"), pages));
         }
     }
 }

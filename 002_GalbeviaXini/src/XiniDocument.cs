@@ -60,8 +60,9 @@ namespace Galbevia.Xini
                 
                     xdoc.Load(filename);
                     // Only a root named "xini" in any letter case fills Sections; otherwise
-                    // Sections stays null and Loaded is still set to true.
-                    if (xdoc.ChildNodes[0].Name.ToLower() == "xini")
+                    // Sections stays null and Loaded is still set to true. An XML declaration
+                    // before the root is skipped.
+                    if (xdoc.DocumentElement.Name.ToLower() == "xini")
                     {
                         XmlNodeList xsections = xdoc.SelectNodes("xini/section/@name");
                         sections = new string[xsections.Count];
@@ -121,7 +122,7 @@ namespace Galbevia.Xini
         }
 
         /// <summary>
-        /// Removing a section does not shrink Sections, which still lists the removed name.
+        /// Removes the first section of that name from the document and from Sections.
         /// </summary>
         public void RemoveSection(string section)
         {
@@ -130,6 +131,9 @@ namespace Galbevia.Xini
             {
                 sec.ParentNode.RemoveChild(sec);
                 xdoc.Save(_filename);
+                List<string> names = new List<string>(sections);
+                names.Remove(section);
+                sections = names.ToArray();
             }
         }
 
@@ -192,14 +196,15 @@ namespace Galbevia.Xini
                 }
                 else
                 {
-                    // An existing item with no value attribute throws here, and the catch drops
-                    // the write without saving.
-                    k.Attributes["value"].Value = value;
+                    // An existing item with no value attribute gets one.
+                    ((XmlElement)k).SetAttribute("value", value);
                 }
                 xdoc.Save(_filename);
             }
             catch
             {
+                // The caller learns that the key was not written.
+                throw;
             }
         }
 

@@ -38,12 +38,12 @@ namespace PdfMerger.Utils
         }
 
         /// <summary>
-        /// Uploads the file into the current remote folder, under its own name; with resume, a
-        /// partial remote copy is completed instead of replaced.
+        /// Uploads the file into the current remote folder, under its own name; with overwrite, a
+        /// remote file of that name is replaced, else it is kept.
         /// </summary>
-        public void Upload(string file, bool resume)
+        public void Upload(string file, bool overwrite)
         {
-            FtpStatus status = client.UploadFile(file, Path.GetFileName(file), resume ? FtpRemoteExists.Resume : FtpRemoteExists.Overwrite);
+            FtpStatus status = client.UploadFile(file, Path.GetFileName(file), overwrite ? FtpRemoteExists.Overwrite : FtpRemoteExists.Skip);
             if (status == FtpStatus.Failed)
             {
                 throw new IOException("Cannot upload " + file);
@@ -59,7 +59,7 @@ namespace PdfMerger.Utils
         {
             foreach (string file in Directory.GetFiles(folder))
             {
-                Upload(file, false);
+                Upload(file, true);
             }
             if (recurse)
             {

@@ -65,14 +65,23 @@ namespace PdfMerger.Utils
             // The size is measured before connecting, so progress listeners get a known total even
             // if the login then fails.
             directorySize = Utils.PathHelper.GetDirectorySize(inputFolder);
+            uploadedSize = 0;
 
             try
             {
                 FtpClient ftpClient = new FtpClient(server, username, password, 30, port);
                 ftpClient.FileUploadedProgress += new FtpClient.CustumEventHandler(ftpClient_FileUploadedProgress);
-                ftpClient.Login();
-                ftpClient.UploadDirectory(inputFolder, true);
-                ftpClient.Close();
+                try
+                {
+                    ftpClient.Login();
+                    // Like UploadFile, the folder goes into remotePath.
+                    ftpClient.ChangeDir(remotePath);
+                    ftpClient.UploadDirectory(inputFolder, true);
+                }
+                finally
+                {
+                    ftpClient.Close();
+                }
             }
             catch (Exception)
             {
@@ -83,8 +92,7 @@ namespace PdfMerger.Utils
 
         void ftpClient_FileUploadedProgress(long UploadedFileSize)
         {
-            // The running total is never reset, so a second UploadFolder call on the same instance
-            // keeps counting from the previous upload.
+            // The running total starts again at each UploadFolder call.
             uploadedSize += UploadedFileSize;
             // The per-file size is passed to the handler, not the running total; listeners needing
             // the sum should read UploadedSize.
@@ -107,7 +115,6 @@ namespace PdfMerger.Utils
             try
             {
                 ftpClient.Login();
-                ftpClient.Close();
             }
             catch (Exception ex)
             {
@@ -115,6 +122,11 @@ namespace PdfMerger.Utils
                 // not rethrown.
                 Console.WriteLine("ERROR:" + ex.Message);
                 return false;
+            }
+            finally
+            {
+                // Closed in every case, since a refused login leaves the connection open too.
+                ftpClient.Close();
             }
 
             return true;
@@ -143,10 +155,15 @@ namespace PdfMerger.Utils
             try
             {
                 FtpClient ftpClient = new FtpClient(server, username, password, 30, port);
-                
-                ftpClient.Login();
-                ftpClient.ChangeDir(path);
-                ftpClient.Close();
+                try
+                {
+                    ftpClient.Login();
+                    ftpClient.ChangeDir(path);
+                }
+                finally
+                {
+                    ftpClient.Close();
+                }
             }
             catch (Exception)
             {
@@ -164,12 +181,18 @@ namespace PdfMerger.Utils
             // Unlike the other operations, this method lets connection and upload exceptions reach
             // the caller.
             FtpClient ftpClient = new FtpClient(server, username, password, 30, port);
-            ftpClient.Login();
-            // The upload goes into remotePath, which is relative to the directory the login lands
-            // in.
-            ftpClient.ChangeDir(remotePath);
-            ftpClient.Upload(output_file, true);
-            ftpClient.Close();
+            try
+            {
+                ftpClient.Login();
+                // The upload goes into remotePath, which is relative to the directory the login
+                // lands in.
+                ftpClient.ChangeDir(remotePath);
+                ftpClient.Upload(output_file, true);
+            }
+            finally
+            {
+                ftpClient.Close();
+            }
         }
     }
 }

@@ -11,19 +11,22 @@ namespace PdfMerger.Utils
     {
         /// <summary>
         /// Reports each merged file to the form and closes the form when the merge ends, failed or
-        /// not.
+        /// not; a failed merge leaves its error on the form.
         /// </summary>
         static public void MergePDF(string[] fileList, string outputName, ThreadForm form)
         {
             Document document = new Document();
-            // The output file is created or truncated before any input is read, so a failed merge
-            // still leaves a partial file.
-            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(outputName, FileMode.Create));
-
-            document.Open();
-            PdfContentByte cb = writer.DirectContent;
+            // The writer does not close the stream it is given, so the stream is closed here.
+            FileStream output = null;
             try
             {
+                // The output file is created or truncated before any input is read, so a failed
+                // merge still leaves a partial file.
+                output = new FileStream(outputName, FileMode.Create);
+                PdfWriter writer = PdfWriter.GetInstance(document, output);
+
+                document.Open();
+                PdfContentByte cb = writer.DirectContent;
                 Console.WriteLine("File count:" + fileList.Length.ToString());
                 for (int fileNumber = 0; fileNumber < fileList.Length; fileNumber++)
                 {
@@ -64,13 +67,15 @@ namespace PdfMerger.Utils
                         writer.Flush();
                     }
                     form.SetProgress(fileNumber + 1, fileList.Length);
+                    writer.FreeReader(newFile);
+                    newFile.Close();
                 }
             }
             catch (Exception ex)
             {
-                // Errors stop the merge but are not rethrown, so the caller cannot tell a partial
-                // output from a complete one.
+                // Errors stop the merge; the caller reads them from the form.
                 Console.WriteLine("Fatal error. Cannot merge files.\n" + ex.Message);
+                form.Error = ex.Message;
             }
             finally
             {
@@ -81,6 +86,10 @@ namespace PdfMerger.Utils
                 catch
                 {
                     // ignored
+                }
+                if (output != null)
+                {
+                    output.Close();
                 }
                 form.CloseForm();
             }
@@ -101,19 +110,21 @@ namespace PdfMerger.Utils
                 for (int page = 1; page <= inputPdf.NumberOfPages; page++)
                 {
                     // A new reader is opened for every page; each output file is built from its
-                    // own fresh reader.
+                    // own fresh reader, and the one before it is closed.
+                    inputPdf.Close();
                     inputPdf = new PdfReader(oldPdfName);
 
                     // Lowercasing makes the ".pdf" replacement match "X.PDF" too; for example
                     // "Report.pdf", page 3 becomes "report_3.pdf".
                     string outputName = folder + Path.GetFileName(oldPdfName).ToLower().Replace(".pdf", "_" + page.ToString() + ".pdf");
 
-                    // The name is recorded before writing, so a page that fails midway still
-                    // appears in the returned list.
+                    // The name is recorded before writing; a page that fails midway throws, so
+                    // no list is returned.
                     files.Add(outputName);
 
                     Document document = new Document();
-                    PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(outputName, FileMode.Create));
+                    FileStream output = new FileStream(outputName, FileMode.Create);
+                    PdfWriter writer = PdfWriter.GetInstance(document, output);
                     document.Open();
 
                     PdfContentByte cb = writer.DirectContent;
@@ -142,11 +153,13 @@ namespace PdfMerger.Utils
                     }
                     document.Close();
                     writer.Close();
+                    output.Close();
                 }
+                inputPdf.Close();
             }
             catch (Exception)
             {
-
+                throw;
             }
             return files.ToArray();
         }

@@ -98,6 +98,10 @@ namespace PdfMerger
             object data = new object[] { ListedPaths().ToArray(), save.FileName, form };
             form.Shown += delegate { ThreadPool.QueueUserWorkItem(WorkThread.DoWork, data); };
             form.ShowDialog(this);
+            if (form.Error != null)
+            {
+                MessageHelper.BoxError(form.Error);
+            }
         }
 
         private void Split(object sender, EventArgs e)
@@ -108,9 +112,16 @@ namespace PdfMerger
                 return;
             }
             Directory.CreateDirectory(FileUtils.GetApplicationFolder);
-            foreach (string page in PdfMergerUtils.SplitFiles((string)fileList.SelectedItems[0].Tag, FileUtils.GetApplicationFolder))
+            try
             {
-                AddFile(page);
+                foreach (string page in PdfMergerUtils.SplitFiles((string)fileList.SelectedItems[0].Tag, FileUtils.GetApplicationFolder))
+                {
+                    AddFile(page);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageHelper.BoxError(ex.Message);
             }
         }
 

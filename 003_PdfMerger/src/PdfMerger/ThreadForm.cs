@@ -12,6 +12,11 @@ namespace PdfMerger
     {
         private ProgressBar progressBar = new ProgressBar();
 
+        /// <summary>
+        /// The message of the error that stopped the merge, or null if the merge ended well.
+        /// </summary>
+        public string Error { get; set; }
+
         public ThreadForm()
         {
             ClientSize = new Size(300, 40);
