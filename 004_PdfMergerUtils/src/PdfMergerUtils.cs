@@ -41,27 +41,7 @@ namespace PdfMerger.Utils
 
                         PdfImportedPage importedPage = writer.GetImportedPage(newFile, page);
 
-                        int pageOrientation = newFile.GetPageRotation(page);
-                        // The new page keeps the source's rotation, so the content is turned into
-                        // the rotated page box: a quarter turn offset by the page height for 90,
-                        // half a turn for 180, three quarters offset by the page width for 270.
-                        if (pageOrientation == 90)
-                        {
-                            // Turn text the right way up.
-                            cb.AddTemplate(importedPage, 0, -1.0F, 1.0F, 0, 0, newFile.GetPageSizeWithRotation(page).Height);
-                        }
-                        else if (pageOrientation == 180)
-                        {
-                            cb.AddTemplate(importedPage, -1.0F, 0, 0, -1.0F, newFile.GetPageSizeWithRotation(page).Width, newFile.GetPageSizeWithRotation(page).Height);
-                        }
-                        else if (pageOrientation == 270)
-                        {
-                            cb.AddTemplate(importedPage, 0, 1.0F, -1.0F, 0, newFile.GetPageSizeWithRotation(page).Width, 0);
-                        }
-                        else
-                        {
-                            cb.AddTemplate(importedPage, 1.0F, 0, 0, 1.0F, 0, 0);
-                        }
+                        AddPageTemplate(cb, importedPage, newFile, page);
                         // Flushing after each page keeps the written data from building up in
                         // memory across large merges.
                         writer.Flush();
@@ -133,24 +113,7 @@ namespace PdfMerger.Utils
 
                     PdfImportedPage imported_page = writer.GetImportedPage(inputPdf, page);
 
-                    int pageOrientation = inputPdf.GetPageRotation(page);
-                    if (pageOrientation == 90)
-                    {
-                        // Turn text the right way up.
-                        cb.AddTemplate(imported_page, 0, -1.0F, 1.0F, 0, 0, inputPdf.GetPageSizeWithRotation(page).Height);
-                    }
-                    else if (pageOrientation == 180)
-                    {
-                        cb.AddTemplate(imported_page, -1.0F, 0, 0, -1.0F, inputPdf.GetPageSizeWithRotation(page).Width, inputPdf.GetPageSizeWithRotation(page).Height);
-                    }
-                    else if (pageOrientation == 270)
-                    {
-                        cb.AddTemplate(imported_page, 0, 1.0F, -1.0F, 0, inputPdf.GetPageSizeWithRotation(page).Width, 0);
-                    }
-                    else
-                    {
-                        cb.AddTemplate(imported_page, 1.0F, 0, 0, 1.0F, 0, 0);
-                    }
+                    AddPageTemplate(cb, imported_page, inputPdf, page);
                     document.Close();
                     writer.Close();
                     output.Close();
@@ -162,6 +125,35 @@ namespace PdfMerger.Utils
                 throw;
             }
             return files.ToArray();
+        }
+
+        /// <summary>
+        /// Draws the imported page onto the new page, which keeps the source page's size and
+        /// rotation.
+        /// </summary>
+        private static void AddPageTemplate(PdfContentByte cb, PdfImportedPage importedPage, PdfReader reader, int page)
+        {
+            int pageOrientation = reader.GetPageRotation(page);
+            // The new page keeps the source's rotation, so the content is turned into
+            // the rotated page box: a quarter turn offset by the page height for 90,
+            // half a turn for 180, three quarters offset by the page width for 270.
+            if (pageOrientation == 90)
+            {
+                // Turn text the right way up.
+                cb.AddTemplate(importedPage, 0, -1.0F, 1.0F, 0, 0, reader.GetPageSizeWithRotation(page).Height);
+            }
+            else if (pageOrientation == 180)
+            {
+                cb.AddTemplate(importedPage, -1.0F, 0, 0, -1.0F, reader.GetPageSizeWithRotation(page).Width, reader.GetPageSizeWithRotation(page).Height);
+            }
+            else if (pageOrientation == 270)
+            {
+                cb.AddTemplate(importedPage, 0, 1.0F, -1.0F, 0, reader.GetPageSizeWithRotation(page).Width, 0);
+            }
+            else
+            {
+                cb.AddTemplate(importedPage, 1.0F, 0, 0, 1.0F, 0, 0);
+            }
         }
     }
 }
