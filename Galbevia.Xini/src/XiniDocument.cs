@@ -159,9 +159,9 @@ namespace Galbevia.Xini
 
             // Sections is rebuilt one slot longer with the new name last, keeping it in step with
             // the document; a null Sections throws here, after the file was saved.
-            string[] newsec = (string[])sections.Clone();
+            string[] oldSections = (string[])sections.Clone();
             sections = new string[sections.Length+1];
-            Array.Copy(newsec, sections, newsec.Length);
+            Array.Copy(oldSections, sections, oldSections.Length);
             sections[sections.Length - 1] = section;
 
             return sec;

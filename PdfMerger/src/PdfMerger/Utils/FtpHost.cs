@@ -99,7 +99,7 @@ namespace PdfMerger.Utils
             DirectoryUploadedProgress(UploadedFileSize, directorySize);           
         }
 
-        public delegate void CustumEventHandler(long UploadedDirectorySize, long DirectorySize);
+        public delegate void CustumEventHandler(long UploadedFileSize, long DirectorySize);
         /// <summary>
         /// The empty default handler lets the event be raised with no subscribers without a null
         /// check.

@@ -72,9 +72,9 @@ namespace PdfMerger.Utils
         {
             // All subfolders are included, so the total matches what UploadFolder sends
             // recursively.
-            string[] fileName = Directory.GetFiles(inputFolder, "*.*", SearchOption.AllDirectories);
+            string[] files = Directory.GetFiles(inputFolder, "*.*", SearchOption.AllDirectories);
             long DirSize = 0;
-            foreach (string file in fileName)
+            foreach (string file in files)
             {
                 // Sizes are summed as long, so folders above 2 GB still add up correctly.
                 DirSize += new FileInfo(file).Length;   

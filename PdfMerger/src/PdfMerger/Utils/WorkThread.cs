@@ -15,11 +15,11 @@ namespace PdfMerger.Utils
                         // data must be an object array holding the source paths, the output path
                         // and the progress form, in that order; any other shape throws a cast or
                         // index exception.
-                        object [] data2 = (object[]) data;
-                        string[] paths = (string[])data2[0];
-                        string savepath = (string)data2[1];
-                        ThreadForm form1 = (ThreadForm)data2[2];
-                        PdfMergerUtils.MergePDF(paths,savepath,form1);
+                        object [] values = (object[]) data;
+                        string[] paths = (string[])values[0];
+                        string savepath = (string)values[1];
+                        ThreadForm form = (ThreadForm)values[2];
+                        PdfMergerUtils.MergePDF(paths,savepath,form);
 
         }
         // Demonstrate work on a system thread.

@@ -63,12 +63,12 @@ namespace galbevia.Controls
         private string dateTime;
 
         /// <summary>
-        /// _classof is stored as the date text and shown as the last sub-item.
+        /// _datetime is the date text, shown as the last sub-item.
         /// </summary>
-        public FileViewItem(string _filename, long _size, string  _classof, int image_index, string file_path )
+        public FileViewItem(string _filename, long _size, string  _datetime, int image_index, string file_path )
         {
             this.ImageIndex = image_index;
-            this.dateTime   = _classof;
+            this.dateTime   = _datetime;
             this.size       = _size;
             this.fileName   = _filename;
             this.filePath = file_path;
