@@ -95,10 +95,8 @@ namespace Galbevia.Xini
 
         public bool SectionExist( string section)
         {
-            bool found = false;
             XmlNode sec = xdoc.SelectSingleNode("xini/section[@name=" + XPathLiteral(section) + "]");
-            if (sec != null) found = true;
-            return found;
+            return sec != null;
         }
         
 
@@ -107,8 +105,7 @@ namespace Galbevia.Xini
         /// </summary>
         public  XmlNode FindSection(string section)
         {
-            XmlNode sec = xdoc.SelectSingleNode("xini/section[@name=" + XPathLiteral(section) + "]");
-            return  sec;
+            return xdoc.SelectSingleNode("xini/section[@name=" + XPathLiteral(section) + "]");
         }
 
         public void AddSection(string section)
@@ -188,8 +185,7 @@ namespace Galbevia.Xini
                     itemValue.Value = value;
                     item.Attributes.Append(itemValue);
                     
-                    // Appending the same attribute again leaves one name attribute, after value.
-                    item.Attributes.Append(name);
+                    // The name attribute goes after value.
                     item.Attributes.Append(name);
                     sec.AppendChild(item);
                     

@@ -64,12 +64,12 @@ namespace PdfMerger.Utils
         {
             // The size is measured before connecting, so progress listeners get a known total even
             // if the login then fails.
-            directorySize = Utils.PathHelper.GetDirectorySize(inputFolder);
+            directorySize = PathHelper.GetDirectorySize(inputFolder);
             uploadedSize = 0;
 
             try
             {
-                FtpClient ftpClient = new FtpClient(server, username, password, 30, port);
+                FtpClient ftpClient = GetFtpClient();
                 ftpClient.FileUploadedProgress += new FtpClient.CustumEventHandler(ftpClient_FileUploadedProgress);
                 try
                 {
@@ -111,7 +111,7 @@ namespace PdfMerger.Utils
         /// </summary>
         public bool TestConnection()
         {
-            FtpClient ftpClient = new FtpClient(server, username, password, 30, port);
+            FtpClient ftpClient = GetFtpClient();
             try
             {
                 ftpClient.Login();
@@ -154,7 +154,7 @@ namespace PdfMerger.Utils
             }
             try
             {
-                FtpClient ftpClient = new FtpClient(server, username, password, 30, port);
+                FtpClient ftpClient = GetFtpClient();
                 try
                 {
                     ftpClient.Login();
@@ -180,7 +180,7 @@ namespace PdfMerger.Utils
         {
             // Unlike the other operations, this method lets connection and upload exceptions reach
             // the caller.
-            FtpClient ftpClient = new FtpClient(server, username, password, 30, port);
+            FtpClient ftpClient = GetFtpClient();
             try
             {
                 ftpClient.Login();

@@ -11,33 +11,29 @@ namespace PdfMerger.Utils
         /// </summary>
         public static CultureInfo Culture = null;
 
-        public static FormLabelHelper labels = new Galbevia.Dialogs.Utilities.FormLabelHelper();
+        public static FormLabelHelper labels = new FormLabelHelper();
 
         public static void Interantionalize(Button button, string key)
         {
-            string tx = labels.GetLabelFromCulture(key, Culture);
-            button.Text = tx;
+            button.Text = labels.GetLabelFromCulture(key, Culture);
         }
 
         public static void Interantionalize(RadioButton button, string key)
         {
-            string tx = labels.GetLabelFromCulture(key, Culture);
-            button.Text = tx;
+            button.Text = labels.GetLabelFromCulture(key, Culture);
         }
 
         public static void Interantionalize(GroupBox button, string key)
         {
-            string tx = labels.GetLabelFromCulture(key, Culture);
-            button.Text = tx;
+            button.Text = labels.GetLabelFromCulture(key, Culture);
         }
 
         public static void Interantionalize(ToolStripButton button, string key)
         {
-            string tx = labels.GetLabelFromCulture(key, Culture);
+            button.Text = labels.GetLabelFromCulture(key, Culture);
             // Tooltip text comes from the caption key plus "_", e.g. "open" and "open_". It is set
             // only when non-empty, so otherwise an existing tooltip is kept.
             string help = labels.GetLabelFromCulture(key +"_", Culture);
-            button.Text = tx;
             if (!string.IsNullOrEmpty(help))
             {
                 button.ToolTipText = help;
@@ -46,8 +42,7 @@ namespace PdfMerger.Utils
 
         public static void Interantionalize(Form form, string key)
         {
-            string tx = labels.GetLabelFromCulture(key, Culture);
-            form.Text = tx;
+            form.Text = labels.GetLabelFromCulture(key, Culture);
         }
 
 

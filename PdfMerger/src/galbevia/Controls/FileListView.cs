@@ -75,7 +75,7 @@ namespace galbevia.Controls
                 }
                 // The "Added" column records the time the file was added to the list, not the
                 // file's own date.
-                FileViewItem itemLV = new FileViewItem(System.IO.Path.GetFileName(path), filex.Length, System.DateTime.Now.ToString(), index, System.IO.Path.GetDirectoryName(path));
+                FileViewItem itemLV = new FileViewItem(filename, filex.Length, System.DateTime.Now.ToString(), index, System.IO.Path.GetDirectoryName(path));
                 itemLV.Tag = path;
                 Items.Add(itemLV);
             }

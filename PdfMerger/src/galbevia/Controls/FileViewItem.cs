@@ -84,10 +84,8 @@ namespace galbevia.Controls
         {
             SubItems.Clear();
             this.Text = fileName;
-            ListViewSubItem SubItem1 = new ListViewSubItem(this, FileUtils.FileSizeFormatter(size));
-            ListViewSubItem SubItem2 = new ListViewSubItem(this, dateTime);
-            SubItems.Add(SubItem1);
-            SubItems.Add(SubItem2);
+            SubItems.Add(new ListViewSubItem(this, FileUtils.FileSizeFormatter(size)));
+            SubItems.Add(new ListViewSubItem(this, dateTime));
         }
     }
 }
