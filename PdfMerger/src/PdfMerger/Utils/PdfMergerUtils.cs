@@ -134,21 +134,22 @@ namespace PdfMerger.Utils
         private static void AddPageTemplate(PdfContentByte cb, PdfImportedPage importedPage, PdfReader reader, int page)
         {
             int pageOrientation = reader.GetPageRotation(page);
+            Rectangle size = reader.GetPageSizeWithRotation(page);
             // The new page keeps the source's rotation, so the content is turned into
             // the rotated page box: a quarter turn offset by the page height for 90,
             // half a turn for 180, three quarters offset by the page width for 270.
             if (pageOrientation == 90)
             {
                 // Turn text the right way up.
-                cb.AddTemplate(importedPage, 0, -1.0F, 1.0F, 0, 0, reader.GetPageSizeWithRotation(page).Height);
+                cb.AddTemplate(importedPage, 0, -1.0F, 1.0F, 0, 0, size.Height);
             }
             else if (pageOrientation == 180)
             {
-                cb.AddTemplate(importedPage, -1.0F, 0, 0, -1.0F, reader.GetPageSizeWithRotation(page).Width, reader.GetPageSizeWithRotation(page).Height);
+                cb.AddTemplate(importedPage, -1.0F, 0, 0, -1.0F, size.Width, size.Height);
             }
             else if (pageOrientation == 270)
             {
-                cb.AddTemplate(importedPage, 0, 1.0F, -1.0F, 0, reader.GetPageSizeWithRotation(page).Width, 0);
+                cb.AddTemplate(importedPage, 0, 1.0F, -1.0F, 0, size.Width, 0);
             }
             else
             {
